@@ -1,0 +1,102 @@
+/*
+ * Paints a horizontal colour-scale legend: a caption on the left, then, from x = 400, a 255-cell
+ * colour bar with tick marks and value labels below it. Callers fill m_color, m_value and m_text,
+ * and the control draws them on each paint. Cell i uses m_color[i + 1], so m_color[0] is never
+ * drawn, while labels read m_value by cell index.
+ */
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+#pragma warning disable 1591
+
+namespace renvofen.micaps3
+{
+    public class ColorLegendAWX : System.Windows.Forms.UserControl
+    {
+        public Color[] m_color;
+        public float[] m_value; // 用于数值等值面所使用。
+        public string m_text;
+        private System.ComponentModel.IContainer components = null;
+      
+
+        public ColorLegendAWX()
+        {
+            InitializeComponent();
+
+            m_color = new Color[256];
+            m_value = new float[255];
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            e.Graphics.DrawLine(new Pen(Color.Black), 0, 0, this.Width - 1, 0);
+            e.Graphics.DrawString(m_text, new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9), new SolidBrush(Color.Black), 0, 9);
+            // The bar takes the width right of x = 400, at least 300, trimmed to a multiple of 255
+            // cells. Example: the default 700-pixel control gives 300, StepWidth 1 and a 255-pixel
+            // bar; a 1000-pixel control gives 600, StepWidth 2 and a 510-pixel bar.
+            int Width = this.Width - 400;
+            if (Width < 300) Width = 300;
+            int Height = 10;
+            int StepWidth = Width / 255;
+            Width = StepWidth * 255;
+            int StartX = 400;
+            int StartY = 3;
+            for (int i = 0; i < 255; i++)
+            {
+                int x = StartX + i * StepWidth;
+                e.Graphics.FillRectangle(new SolidBrush(m_color[i + 1]), x, StartY, StepWidth, Height);
+            }
+            // Ticks run up to the start of the last cell, about every 60 pixels. Example: with a
+            // 255-pixel bar the width becomes 254, PartCount 4 and PartWidth 63.5. The labels then
+            // read m_value[0], [63], [127], [190] and [254], so the last index stays within
+            // m_value's 255 slots.
+            Width = Width - StepWidth;
+            int LineHeight = 2;
+            int PartCount = Width / 60;
+            float PartWidth = Width * 1.0f / PartCount;
+            int BeginX = StartX;
+            int BeginY = StartY + Height;
+            for (int i = 0; i < PartCount + 1; i++)
+            {
+                int x = BeginX + (int)(i * PartWidth);
+                e.Graphics.DrawLine(new Pen(Color.Black), x, BeginY, x, BeginY + LineHeight);
+            }
+            int TextX = BeginX - 10;
+            int TextY = StartY + Height + LineHeight + 2;
+            for (int i = 0; i < PartCount + 1; i++)
+            {
+                int x = TextX + (int)(i * PartWidth);
+                int j = (int)(i * PartWidth / StepWidth);
+                e.Graphics.DrawString(m_value[j].ToString("f2"), new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9), new SolidBrush(Color.Black), x, TextY);
+            }
+
+            base.OnPaint(e);
+        }
+
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // 
+            // ColorLegend
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Name = "ColorLegend";
+            this.Size = new System.Drawing.Size(700, 30);
+            this.ResumeLayout(false);
+
+        }
+    }
+
+}
