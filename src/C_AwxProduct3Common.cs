@@ -161,7 +161,7 @@ namespace renvofen.micaps3
                     {
                         if (_contourLine.m_LineL_IsBold[i] == true)
                         {
-                            pDC.DrawLines(System.Drawing.Color.Empty, _contourLine.m_LineL[i].m_pointMap);
+                            pDC.DrawLines(_property.isolineColor, _contourLine.m_LineL[i].m_pointMap, _property.isolineWidth * 2, lineType);
                         }
                     }
                 }
@@ -175,7 +175,7 @@ namespace renvofen.micaps3
                     {
                         if (_contourLine.m_LineL_IsBold[i] == false)
                         {
-                            pDC.DrawLines(System.Drawing.Color.Empty, _contourLine.m_LineL[i].m_pointMap);
+                            pDC.DrawLines(_property.isolineColor, _contourLine.m_LineL[i].m_pointMap, _property.isolineWidth, lineType);
                         }
                     }
                 }
@@ -249,7 +249,7 @@ namespace renvofen.micaps3
                         if (_property.isolineType == E_LineType.DashDot) substitutive = LineType.DashDot;
                         if (_property.isolineType == E_LineType.DashDotDot) substitutive = LineType.DashDotDot;
                         if (_property.isolineType == E_LineType.Dot) substitutive = LineType.Dot;
-                        pDC.DrawLines(System.Drawing.Color.Empty, _contourLine.m_LineL[i].m_pointMap, _property.isolineWidth * 2, substitutive);
+                        pDC.DrawLines(_property.isolineColor, _contourLine.m_LineL[i].m_pointMap, _property.isolineWidth * 2, substitutive);
                     }
                     else
                     {
@@ -259,7 +259,7 @@ namespace renvofen.micaps3
                         if (_property.isolineType == E_LineType.DashDot) substitutive = LineType.DashDot;
                         if (_property.isolineType == E_LineType.DashDotDot) substitutive = LineType.DashDotDot;
                         if (_property.isolineType == E_LineType.Dot) substitutive = LineType.Dot;
-                        pDC.DrawLines(System.Drawing.Color.Empty, _contourLine.m_LineL[i].m_pointMap, _property.isolineWidth, substitutive);
+                        pDC.DrawLines(_property.isolineColor, _contourLine.m_LineL[i].m_pointMap, _property.isolineWidth, substitutive);
                     }
                 }
             }//5.24修改到此
