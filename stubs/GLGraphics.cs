@@ -103,6 +103,7 @@ namespace basic.OPENGL.Entities
                     bitmap.SetPixel(column, row, palette[index[row * data.Stride + column]]);
         }
 
+        // DrawImage is given the position itself, so the texture's own move does nothing here.
         public void Translate(float x, float y, float z)
         {
         }
