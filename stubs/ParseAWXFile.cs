@@ -34,7 +34,7 @@ namespace basic
                 {
                     map.RevScrTY(canvasMinX + x, canvasMinY + y, ref lon, ref lat);
                     pixels[y * canvasWidth + x] = Cell(index, dataWidth,
-                        (float)x * (dataWidth - 1) / Math.Max(canvasWidth - 1, 1), (lat - latUp) / latInv);
+                        (float)x * (dataWidth - 1) / (canvasWidth - 1), (lat - latUp) / latInv);
                 }
             }
             return MakeBitmap(canvasWidth, canvasHeight, pixels);

@@ -19,7 +19,7 @@ namespace renvofen.micaps3
             C_AwxProduct3Common_Property property = TestHost.Property(layer);
             property.minValue = 0;
             int refreshed = 0;
-            IntPtr handle = layer.ViewArea.Handle;
+            IntPtr handle = layer.ViewArea.Handle;              // Refresh raises Invalidated once there is one
             layer.ViewArea.Invalidated += (sender, e) => refreshed++;
             TestHost.Draw(layer);
 
