@@ -68,6 +68,8 @@ namespace renvofen.micaps3.examples
             _view.Dock = DockStyle.Fill;
             _view.BackColor = Color.White;
             _status.Text = file;
+            _statusStrip.AutoSize = false;                      // an empty status line keeps its height,
+            _statusStrip.Height = 24;                           // so the map view keeps its size
             _statusStrip.Items.Add(_status);
             Controls.AddRange(new Control[] { _view, _grid, _show, _statusStrip });
 

@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 
 using Micaps.Base;
 using Xunit;
@@ -7,7 +9,8 @@ using Xunit;
 namespace renvofen.micaps3
 {
     /// <summary>
-    /// Opening a grid product through the binding, its image and legend, and the value under the mouse.
+    /// Opening a grid product through the binding, its image and legend, the value under the mouse,
+    /// showing and disposing the layer, and ColorLegendAWX.
     /// </summary>
     public class LayerTests
     {
@@ -52,6 +55,53 @@ namespace renvofen.micaps3
             Assert.Equal(0, legend.GetPixel(400 + 10, 8).A);                                     // below minValue
             Assert.True(DarkPixels(legend, 385, 430, 16, 30) > 0);                               // first label
             Assert.True(DarkPixels(legend, 640, 690, 16, 30) > 0);                               // last label
+        }
+
+        [Fact]
+        public void ShowingHidesTheLegendAndDisposingGivesBackTheIsolineColour()
+        {
+            // The preset colours are shared by every layer that the tests opened: start as a new program does.
+            Array.Clear((bool[])typeof(C_AwxProduct3Common_Property).GetField("_presetColorState",
+                BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), 0, 20);
+            string file = TestHost.WriteAwx(22, TestHost.Peak);
+            C_AwxProduct3Common first = TestHost.Open(file);
+            C_AwxProduct3Common second = TestHost.Open(file);
+
+            first.setIsShown(false);
+            Assert.False(first.cB.Visible);
+            first.setIsShown(true);
+            Assert.True(first.cB.Visible);
+            first.beforeDispose();
+            Assert.True(first.cB.IsDisposed);
+            Assert.NotEqual(TestHost.Property(first).isolineColor, TestHost.Property(second).isolineColor);
+            Assert.Equal(TestHost.Property(first).isolineColor, TestHost.Property(TestHost.Open(file)).isolineColor);
+        }
+
+        [Fact]
+        public void ColorLegendAwxDrawsCellIInColourIPlusOneAndLabelsFromValuesUnderTheBar()
+        {
+            ColorLegendAWX legend = new ColorLegendAWX();
+            for (int i = 0; i < 256; i++)
+                legend.m_color[i] = Color.FromArgb(i, 255 - i, 128);
+            for (int i = 0; i < 255; i++)
+                legend.m_value[i] = i / 4f;
+            Bitmap bitmap = new Bitmap(legend.Width, legend.Height);
+            legend.DrawToBitmap(bitmap, new Rectangle(Point.Empty, legend.Size));
+
+            // The default 700-pixel control gives one pixel a cell, and labels every 63.5 pixels
+            // from x = 390 that read m_value[0], [63], [127], [190] and [254].
+            foreach (int i in new[] { 0, 100, 254 })
+                Assert.True(TestHost.Same(legend.m_color[i + 1], bitmap.GetPixel(400 + i, 8)));
+            Bitmap labels = new Bitmap(legend.Width, legend.Height);
+            using (Graphics graphics = Graphics.FromImage(labels))
+            {
+                graphics.Clear(legend.BackColor);
+                foreach (int j in new[] { 0, 63, 127, 190, 254 })
+                    graphics.DrawString(legend.m_value[j].ToString("f2"), new Font("Arial", 9), Brushes.Black, 390 + j, 17);
+            }
+            for (int x = 380; x < legend.Width; x++)
+                for (int y = 17; y < legend.Height; y++)
+                    Assert.True(TestHost.Same(labels.GetPixel(x, y), bitmap.GetPixel(x, y)), x + ", " + y);
         }
 
         [Fact]
