@@ -189,11 +189,11 @@ namespace renvofen.micaps3
                 {
                     cy = m_pointMap[StartNo].Y - m_pointMap[FNo_1_Plus].Y; //求y方向上的距离。
                     cx = m_pointMap[FNo_1_Plus].X - m_pointMap[StartNo].X; //求x方向上的距离。
-                    // atan covers only half the circle, so pi is added when cx > 0; this makes
+                    // atan covers only half the circle, so pi is added when cx >= 0; this makes
                     // (-cos a, sin a) point toward the vertex. Example: a vertex 3 units right of
                     // the start gives a = pi and D_Point1 = start + (dd, 0).
                     a = (float)Math.Atan(cy / cx);
-                    if (cx > 0) a = a + 3.1415927f;
+                    if (cx >= 0) a = a + 3.1415927f;
                     D_Point1.X = m_pointMap[StartNo].X - dd * (float)Math.Cos(a);
                     D_Point1.Y = m_pointMap[StartNo].Y + dd * (float)Math.Sin(a);
 

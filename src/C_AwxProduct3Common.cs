@@ -307,6 +307,7 @@ namespace renvofen.micaps3
                     bitmapGL.LoadBmp(_canvas.bitmap, 0, 0, _canvas.canvasWidth + 0.5f, _canvas.canvasHeight + 0.5f);
                 }
             }
+            if (bitmapGL == null) return;
 
             float x = _canvas.canvasMinX, y = _canvas.canvasMinY;
 
@@ -471,7 +472,11 @@ namespace renvofen.micaps3
             }
             try
             {
-
+                if (_canvas.bitmap != null)
+                {
+                    _canvas.bitmap.Dispose();
+                    _canvas.bitmap = null;
+                }
                 if (map.projType == Micaps.Core.enumMultiGridProjType.MICAPS_PolarStereoGraphic)  //5.26修改
                     _canvas.bitmap = ParseAWXFile.MakeBitmapE(_canvas.dataWidth, _canvas.dataHeight,
                         _canvas.indexArray);
@@ -498,7 +503,7 @@ namespace renvofen.micaps3
 
         void UpdatePalette()
         {
-            if (!_property.m_needUpdatePalette) return;
+            if (!_property.m_needUpdatePalette || _canvas.bitmap == null) return;
             ColorPalette cp = _canvas.bitmap.Palette;
             cp.Entries[0] = _property.m_palette[0];
             if (_property.minValue < _canvas.valueMin) _property.minValue = _canvas.valueMin; //2005.12.22修改
@@ -585,8 +590,8 @@ namespace renvofen.micaps3
             if (_property.m_needUpdateContour)
             {
                 ClearAllBuildedEntitiesList();
-                if (!UpdateContour()) return;
-                _contourLine.SetParameter2(_property.isoStartValue, _property.isoEndValue, _property.isoIntervalValue);
+                if (UpdateContour())
+                    _contourLine.SetParameter2(_property.isoStartValue, _property.isoEndValue, _property.isoIntervalValue);
             }
             if (_property.m_needUpdateBitmap)
             {
@@ -604,7 +609,7 @@ namespace renvofen.micaps3
                 }
                 needUpdateLegend = true;
             }
-            if (_zOrder == 81)
+            if (_zOrder == 81 && !_property.m_needUpdateContour)
             {
                 if (_contourLine.m_LineL == null)
                 {
@@ -627,7 +632,7 @@ namespace renvofen.micaps3
                 if (_property.displayMode != C_AwxProduct3Common_Property.SHOW_MODE.Image)
                     DrawContourLine(pDC);
             }
-            if (_property.gridDisplay)
+            if (_property.gridDisplay && !_property.m_needUpdateContour)
             {
                 DrawValue(pDC);
             }
@@ -652,9 +657,9 @@ namespace renvofen.micaps3
 
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(Bit);
 
-            g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Black), 0, 0, cB.Width - 1, 0);
-            g.DrawString(Description(), GlobalRes.language == "中文" ? new System.Drawing.Font("宋体", 9) : new System.Drawing.Font("Arial", 9),
-                new SolidBrush(System.Drawing.Color.Black), 0, 9);
+            g.DrawLine(System.Drawing.Pens.Black, 0, 0, cB.Width - 1, 0);
+            using (System.Drawing.Font font = GlobalRes.language == "中文" ? new System.Drawing.Font("宋体", 9) : new System.Drawing.Font("Arial", 9))
+                g.DrawString(Description(), font, System.Drawing.Brushes.Black, 0, 9);
 
             if (_canvas.bitmap != null)
                 _canvas.bitmap.Palette.Entries.CopyTo(m_color, 0);
@@ -673,7 +678,8 @@ namespace renvofen.micaps3
             for (int i = 0; i < 255; i++)
             {
                 xxx = startLeft + i * unitWidth;
-                g.FillRectangle(new SolidBrush(m_color[i + 1]), xxx, startTop, unitWidth, drawingHeight);//色标，绘制位置要看数据值
+                using (SolidBrush brush = new SolidBrush(m_color[i + 1]))
+                    g.FillRectangle(brush, xxx, startTop, unitWidth, drawingHeight);//色标，绘制位置要看数据值
             }
 
             int countPerLine = drawingWidth - unitWidth;
@@ -687,7 +693,7 @@ namespace renvofen.micaps3
             for (int i = 0; i < graduatedWidth + 1; i++)
             {
                 x = startLeft1 + (int)(i * currentGraduatedWidth);
-                g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Black), x, startTop1, x, startTop1 + graduatedHeight);
+                g.DrawLine(System.Drawing.Pens.Black, x, startTop1, x, startTop1 + graduatedHeight);
             }
             int startLeft2 = startLeft1 - 10;
             int startTop2 = startTop + drawingHeight + graduatedHeight + 2;
@@ -695,9 +701,10 @@ namespace renvofen.micaps3
             {
                 x = startLeft2 + (int)(i * currentGraduatedWidth);
                 int cl = (int)(i * currentGraduatedWidth / unitWidth);
-                g.DrawString(m_valueClr[cl].ToString("f2"), GlobalRes.language == "中文" ? new System.Drawing.Font("宋体", 9) : new System.Drawing.Font("Arial", 9),
-                 new SolidBrush(System.Drawing.Color.Black), x, startTop2);
+                using (System.Drawing.Font font = GlobalRes.language == "中文" ? new System.Drawing.Font("宋体", 9) : new System.Drawing.Font("Arial", 9))
+                    g.DrawString(m_valueClr[cl].ToString("f2"), font, System.Drawing.Brushes.Black, x, startTop2);
             }
+            g.Dispose();
             cB.colorBarBitmap = Bit;
             Bit = null;
             cB.Visible = true;
@@ -756,6 +763,8 @@ namespace renvofen.micaps3
                         else
                             MessageBox.Show(string.Format("read file[{0}]failed！", filename));
                     }
+                    return
+                        string.Format(GlobalRes.language == "中文" ? "读取文件[{0}]失败！" : "read file [{0}] failed!", filename);
                 }
             }
             catch (Exception ex)

@@ -582,7 +582,7 @@ namespace renvofen.micaps3
         private bool ReadFilePalette(string palFile, ref Color[] pal)
         {
             string s;
-            StreamReader sr;
+            StreamReader sr = null;
             char[] separator = { ' ' };
             try
             {
@@ -614,6 +614,7 @@ namespace renvofen.micaps3
             }
             catch (Exception es)
             {
+                if (sr != null) sr.Close();
                 if (GlobalRes.language == "中文")
                 {
                     MessageBox.Show(es.Message, "调色板文件格式错误或不存在",

@@ -89,7 +89,13 @@ namespace renvofen.micaps3
         public void ClearLines() //清除等值线
         {
             //释放空间
+            if (m_LPath != null)
+                foreach (GraphicsPath path in m_LPath)
+                    if (path != null) path.Dispose();
             m_LPath = null;
+            if (m_LineL != null)
+                foreach (CLine line in m_LineL)
+                    if (line != null) line.m_pathCaption.Dispose();
             m_LineL = null;
             m_LineL_IsBold = null;
             

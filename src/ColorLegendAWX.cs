@@ -30,8 +30,9 @@ namespace renvofen.micaps3
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.DrawLine(new Pen(Color.Black), 0, 0, this.Width - 1, 0);
-            e.Graphics.DrawString(m_text, new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9), new SolidBrush(Color.Black), 0, 9);
+            e.Graphics.DrawLine(Pens.Black, 0, 0, this.Width - 1, 0);
+            using (Font font = new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9))
+                e.Graphics.DrawString(m_text, font, Brushes.Black, 0, 9);
             // The bar takes the width right of x = 400, at least 300, trimmed to a multiple of 255
             // cells. Example: the default 700-pixel control gives 300, StepWidth 1 and a 255-pixel
             // bar; a 1000-pixel control gives 600, StepWidth 2 and a 510-pixel bar.
@@ -45,7 +46,8 @@ namespace renvofen.micaps3
             for (int i = 0; i < 255; i++)
             {
                 int x = StartX + i * StepWidth;
-                e.Graphics.FillRectangle(new SolidBrush(m_color[i + 1]), x, StartY, StepWidth, Height);
+                using (SolidBrush brush = new SolidBrush(m_color[i + 1]))
+                    e.Graphics.FillRectangle(brush, x, StartY, StepWidth, Height);
             }
             // Ticks run up to the start of the last cell, about every 60 pixels. Example: with a
             // 255-pixel bar the width becomes 254, PartCount 4 and PartWidth 63.5. The labels then
@@ -60,7 +62,7 @@ namespace renvofen.micaps3
             for (int i = 0; i < PartCount + 1; i++)
             {
                 int x = BeginX + (int)(i * PartWidth);
-                e.Graphics.DrawLine(new Pen(Color.Black), x, BeginY, x, BeginY + LineHeight);
+                e.Graphics.DrawLine(Pens.Black, x, BeginY, x, BeginY + LineHeight);
             }
             int TextX = BeginX - 10;
             int TextY = StartY + Height + LineHeight + 2;
@@ -68,7 +70,8 @@ namespace renvofen.micaps3
             {
                 int x = TextX + (int)(i * PartWidth);
                 int j = (int)(i * PartWidth / StepWidth);
-                e.Graphics.DrawString(m_value[j].ToString("f2"), new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9), new SolidBrush(Color.Black), x, TextY);
+                using (Font font = new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9))
+                    e.Graphics.DrawString(m_value[j].ToString("f2"), font, Brushes.Black, x, TextY);
             }
 
             base.OnPaint(e);

@@ -49,6 +49,22 @@ namespace renvofen.micaps3
         }
 
         [Fact]
+        public void ASampleStepTooCoarseForContoursLeavesThemOutAndStillDrawsTheImage()
+        {
+            C_AwxProduct3Common layer = OpenContours();
+            C_AwxProduct3Common_Property property = TestHost.Property(layer);
+            property.displayMode = C_AwxProduct3Common_Property.SHOW_MODE.ContourLineandImage;
+            property.dataSampleDensity = 9;                 // 4 sampled points a row, under the 5 that contours need
+
+            Bitmap image = TestHost.Draw(layer);
+
+            Assert.True(TestHost.Same(property.m_palette[255], image.GetPixel(400, 200)));
+            Assert.Empty(RedRuns(image));
+            property.dataSampleDensity = 2;
+            Assert.Equal(8, RedRuns(TestHost.Draw(layer)).Length);
+        }
+
+        [Fact]
         public void LabelsAreWrittenInTheLabelColour()
         {
             C_AwxProduct3Common layer = OpenContours();

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 
 using Micaps.Base;
+using Micaps.Core;
 using Xunit;
 
 namespace renvofen.micaps3
@@ -35,6 +36,9 @@ namespace renvofen.micaps3
             Assert.Same(((Micaps.AddIn.MainView.MainView)Gui.WorkspaceSingleton.Workspace.ActiveViewContent).Map, layer.map);
             Assert.Equal("FY2E precipitation estimate (mm/6h) 2026-12-18 06:00", wrapper.LayerName);
             Assert.Equal("read file [nowhere.AWX] failed!", layer.ReadFile("nowhere.AWX"));
+            string text = Path.GetTempFileName();
+            File.WriteAllText(text, "not an AWX file, only some text that is long enough for two headers of the format");
+            Assert.Equal("read file [" + text + "] failed!", layer.ReadFile(text));
         }
 
         [Fact]
@@ -55,6 +59,21 @@ namespace renvofen.micaps3
             Assert.Equal(0, legend.GetPixel(400 + 10, 8).A);                                     // below minValue
             Assert.True(DarkPixels(legend, 385, 430, 16, 30) > 0);                               // first label
             Assert.True(DarkPixels(legend, 640, 690, 16, 30) > 0);                               // last label
+        }
+
+        [Fact]
+        public void ImageThatNoBitmapCanHoldIsLeftOutUntilTheViewChanges()
+        {
+            C_AwxProduct3Common layer = TestHost.Open(TestHost.WriteAwx(22, TestHost.Peak));
+            TestHost.Property(layer).displayMode = C_AwxProduct3Common_Property.SHOW_MODE.Image;
+            C_Map map = layer.map;
+            // 5000 pixels a degree: the 10-degree grid would need a canvas of 50001 x 50001 pixels
+            layer.Map = new C_Map(map.ViewWidget, 110, 110.16f, 35, 34.92f);
+            TestHost.Draw(layer);
+
+            layer.Map = map;
+
+            Assert.True(TestHost.Same(TestHost.Property(layer).m_palette[255], TestHost.Draw(layer).GetPixel(400, 200)));
         }
 
         [Fact]
