@@ -193,7 +193,7 @@ namespace renvofen.micaps3
                     // (-cos a, sin a) point toward the vertex. Example: a vertex 3 units right of
                     // the start gives a = pi and D_Point1 = start + (dd, 0).
                     a = (float)Math.Atan(cy / cx);
-                    if (cx >= 0) a = a + 3.1415927f;
+                    if (cx >= 0) a = a + (float)Math.PI;
                     D_Point1.X = m_pointMap[StartNo].X - dd * (float)Math.Cos(a);
                     D_Point1.Y = m_pointMap[StartNo].Y + dd * (float)Math.Sin(a);
 
@@ -204,7 +204,7 @@ namespace renvofen.micaps3
                             cy = m_pointMap[EndNo].Y - m_pointMap[eNo_1_Minus].Y; //求y方向上的距离。
                             cx = m_pointMap[eNo_1_Minus].X - m_pointMap[EndNo].X; //求x方向上的距离。
                             b = (float)Math.Atan(cy / cx);
-                            if (cx < 0) b = b + 3.1415927f;
+                            if (cx < 0) b = b + (float)Math.PI;
                             D_Point2.X = m_pointMap[EndNo].X + dd * (float)Math.Cos(b);
                             D_Point2.Y = m_pointMap[EndNo].Y - dd * (float)Math.Sin(b);
 

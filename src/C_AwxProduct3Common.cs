@@ -222,7 +222,7 @@ namespace renvofen.micaps3
                     {
                         int dotNo = _contourLine.m_LineL[i].CaptionNo[j];
                         if (_contourLine.m_LineL[i].DotCount > 0)
-                            DrawStrRoto(pDC, _contourLine.m_LineL[i].m_value.ToString(), ft, (SolidBrushs)fsh,
+                            DrawStrRoto(pDC, _contourLine.m_LineL[i].m_value.ToString(), ft, fsh,
                                 _contourLine.m_LineL[i].m_pointMap[dotNo], _contourLine.m_LineL[i].m_pointMap[dotNo + 1]);//标识具体位置
                         else
                             pDC.ShowNumber(_contourLine.m_LineL[i].m_value.ToString(), //等值线数值
@@ -285,12 +285,12 @@ namespace renvofen.micaps3
         private void DrawStrRoto(GLGraphics pDC, string str, System.Drawing.Font ft, SolidBrushs fsh,
             System.Drawing.PointF pf, System.Drawing.PointF dpf)//文字旋转？？
         {
-            System.Drawing.PointF startPoint = new System.Drawing.Point();      //water mark font start point
+            System.Drawing.PointF startPoint = new System.Drawing.PointF();      //water mark font start point
             startPoint.X = pf.X - pDC.MeasureString(str, ft).Width / 2;
             startPoint.Y = pf.Y - pDC.MeasureString(str, ft).Height / 2;
             float ditha = 0;
-            if (dpf.X - pf.X != 0) ditha = (float)System.Math.Atan((double)((pf.Y - dpf.Y) / (dpf.X - pf.X)));
-            ditha = ditha * (float)180 / (float)3.14159 * (float)(-1);
+            if (dpf.X - pf.X != 0) ditha = (float)System.Math.Atan((pf.Y - dpf.Y) / (dpf.X - pf.X));
+            ditha = ditha * 180f / 3.14159f * -1f;
             if (ditha > 90) ditha = 180 - ditha;
             else if (ditha < -90) ditha = 180 + ditha;
 
@@ -536,8 +536,6 @@ namespace renvofen.micaps3
                 return;
             }
 
-            float endValue = _property.isoEndValue;
-            float startValue = _property.isoStartValue;
             for (int i = 0; i < 255; i++)
             {
                 m_valueClr[i] = _canvas.valueMin + i * (_canvas.valueMax - _canvas.valueMin) / 254;
@@ -649,7 +647,7 @@ namespace renvofen.micaps3
                 }
             }
 
-            _property.m_borderline.Draw((GLGraphics)pDC, (Micaps.Core.C_Map)map);
+            _property.m_borderline.Draw(pDC, map);
         }
         private void setColorBar()
         {
@@ -668,7 +666,7 @@ namespace renvofen.micaps3
             if (drawingWidth < 300) drawingWidth = 300;            //最短的色标宽度
 
             int drawingHeight = 10;                                //色标的高度
-            int unitWidth = (int)(drawingWidth / 255);
+            int unitWidth = drawingWidth / 255;
             drawingWidth = unitWidth * 255;
 
             int startLeft = 400;
@@ -684,8 +682,8 @@ namespace renvofen.micaps3
 
             int countPerLine = drawingWidth - unitWidth;
             int graduatedHeight = 2;                                 //刻度的高度
-            int graduatedWidth = (int)(countPerLine / 60);           //大刻度的宽度
-            float currentGraduatedWidth = ((float)countPerLine) / ((float)graduatedWidth);//两刻度之间的距离
+            int graduatedWidth = countPerLine / 60;           //大刻度的宽度
+            float currentGraduatedWidth = (float)countPerLine / graduatedWidth;//两刻度之间的距离
 
             int startLeft1 = startLeft;
             int startTop1 = startTop + drawingHeight;

@@ -651,12 +651,12 @@ namespace renvofen.micaps3
             if (GlobalRes.language == "中文")
             {
                 ProductID = "产品" + productID;
-                subConfigFile = m_pathModule + Convert.ToString(MainFile.ReadString("子配置文件", ProductID, ""));
+                subConfigFile = m_pathModule + MainFile.ReadString("子配置文件", ProductID, "");
             }
             else
             {
                 ProductID = "product" + productID;
-                subConfigFile = m_pathModule + Convert.ToString(MainFile.ReadString("subConfigFile", ProductID, ""));
+                subConfigFile = m_pathModule + MainFile.ReadString("subConfigFile", ProductID, "");
             }
 
             if (!File.Exists(subConfigFile))               //INI目录是否存在

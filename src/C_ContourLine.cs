@@ -226,7 +226,7 @@ namespace renvofen.micaps3
             {
                 // Exact float equality is used, so only an identical float from the native output
                 // matches. Slot 0 holds no line and stays false.
-                if (m_LineL[i].m_value.Equals((float)value))
+                if (m_LineL[i].m_value.Equals(value))
                 {
                     m_LineL_IsBold[i] = true;
                 }
