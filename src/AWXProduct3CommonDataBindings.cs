@@ -36,8 +36,8 @@ namespace renvofen.micaps3
             layer.CreatedDateTime = DateTime.Now;
             MicapsDataLayerWrapper wrapper = new MicapsDataLayerWrapper(layer);
             IRenderView view = Gui.WorkspaceSingleton.Workspace.ActiveViewContent as IRenderView;
-            IMicapsMainView MM = view as IMicapsMainView;
-            if (MM != null) layer.Map = MM.Map;
+            IMicapsMainView mainView = view as IMicapsMainView;
+            if (mainView != null) layer.Map = mainView.Map;
             wrapper.Load(file, file.OpenRead());
             file.CloseIfAllViewsClosed();
             wrapper.LayerName = layer.Description();

@@ -87,8 +87,8 @@ namespace renvofen.micaps3
         public int[] CaptionNo;
 
         //标记线路的起点和终点
-        private System.Drawing.PointF D_Point1 = new System.Drawing.PointF();
-        private System.Drawing.PointF D_Point2 = new System.Drawing.PointF();
+        private System.Drawing.PointF _startCut = new System.Drawing.PointF();
+        private System.Drawing.PointF _endCut = new System.Drawing.PointF();
 
         #endregion
 
@@ -166,7 +166,7 @@ namespace renvofen.micaps3
         }
 
         //两点间距离
-        private float D_P2(System.Drawing.PointF P1, System.Drawing.PointF P2)
+        private float Distance(System.Drawing.PointF P1, System.Drawing.PointF P2)
         {
             return (float)Math.Sqrt(Math.Pow(P1.X - P2.X, 2) + Math.Pow(P1.Y - P2.Y, 2));
         }
@@ -181,32 +181,32 @@ namespace renvofen.micaps3
             float a, b, cx, cy;
 
             //计算实际显示的最终点
-            for (int FNo_1_Plus = StartNo + 1; FNo_1_Plus < EndNo; ++FNo_1_Plus)
+            for (int startFarNo = StartNo + 1; startFarNo < EndNo; ++startFarNo)
             {
                 // Only the first such vertex counts. The outer break ends the search even when no
                 // end cut is found, and in that case nothing is added.
-                if (D_P2(m_pointMap[StartNo], m_pointMap[FNo_1_Plus]) >= dd)
+                if (Distance(m_pointMap[StartNo], m_pointMap[startFarNo]) >= dd)
                 {
-                    cy = m_pointMap[StartNo].Y - m_pointMap[FNo_1_Plus].Y; //求y方向上的距离。
-                    cx = m_pointMap[FNo_1_Plus].X - m_pointMap[StartNo].X; //求x方向上的距离。
+                    cy = m_pointMap[StartNo].Y - m_pointMap[startFarNo].Y; //求y方向上的距离。
+                    cx = m_pointMap[startFarNo].X - m_pointMap[StartNo].X; //求x方向上的距离。
                     // atan covers only half the circle, so pi is added when cx >= 0; this makes
                     // (-cos a, sin a) point toward the vertex. Example: a vertex 3 units right of
-                    // the start gives a = pi and D_Point1 = start + (dd, 0).
+                    // the start gives a = pi and _startCut = start + (dd, 0).
                     a = (float)Math.Atan(cy / cx);
                     if (cx >= 0) a = a + (float)Math.PI;
-                    D_Point1.X = m_pointMap[StartNo].X - dd * (float)Math.Cos(a);
-                    D_Point1.Y = m_pointMap[StartNo].Y + dd * (float)Math.Sin(a);
+                    _startCut.X = m_pointMap[StartNo].X - dd * (float)Math.Cos(a);
+                    _startCut.Y = m_pointMap[StartNo].Y + dd * (float)Math.Sin(a);
 
-                    for (int eNo_1_Minus = EndNo - 1; eNo_1_Minus > StartNo; --eNo_1_Minus)
+                    for (int endFarNo = EndNo - 1; endFarNo > StartNo; --endFarNo)
                     {
-                        if (D_P2(m_pointMap[EndNo], m_pointMap[eNo_1_Minus])>= dd)
+                        if (Distance(m_pointMap[EndNo], m_pointMap[endFarNo])>= dd)
                         {
-                            cy = m_pointMap[EndNo].Y - m_pointMap[eNo_1_Minus].Y; //求y方向上的距离。
-                            cx = m_pointMap[eNo_1_Minus].X - m_pointMap[EndNo].X; //求x方向上的距离。
+                            cy = m_pointMap[EndNo].Y - m_pointMap[endFarNo].Y; //求y方向上的距离。
+                            cx = m_pointMap[endFarNo].X - m_pointMap[EndNo].X; //求x方向上的距离。
                             b = (float)Math.Atan(cy / cx);
                             if (cx < 0) b = b + (float)Math.PI;
-                            D_Point2.X = m_pointMap[EndNo].X + dd * (float)Math.Cos(b);
-                            D_Point2.Y = m_pointMap[EndNo].Y - dd * (float)Math.Sin(b);
+                            _endCut.X = m_pointMap[EndNo].X + dd * (float)Math.Cos(b);
+                            _endCut.Y = m_pointMap[EndNo].Y - dd * (float)Math.Sin(b);
 
                             // 记录输出的起点编号
                             if (IsPrintKey)
@@ -218,18 +218,18 @@ namespace renvofen.micaps3
                             //设置标记线路
                             m_pathCaption.StartFigure();
                             // Separate figures keep the pieces unjoined.
-                            m_pathCaption.AddLine(D_Point1, m_pointMap[FNo_1_Plus]);
+                            m_pathCaption.AddLine(_startCut, m_pointMap[startFarNo]);
 
                             //在标记线路上添加其余控制点
                             m_pathCaption.StartFigure();
-                            for (int i = FNo_1_Plus; i < eNo_1_Minus; i++)
+                            for (int i = startFarNo; i < endFarNo; i++)
                             {
                                 m_pathCaption.AddLine(m_pointMap[i], m_pointMap[i + 1]);
                             }
                             m_pathCaption.StartFigure();
 
                             //添加最后一个控制点
-                            m_pathCaption.AddLine(m_pointMap[eNo_1_Minus], D_Point2);
+                            m_pathCaption.AddLine(m_pointMap[endFarNo], _endCut);
 
                             //标记这个结束的轴线
                             m_pathCaption.StartFigure();

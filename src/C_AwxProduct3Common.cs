@@ -118,7 +118,7 @@ namespace renvofen.micaps3
             float x = 0, y = 0;
             int captionStep = 30;
             _contourLine.BoldLineValue = _property.boldValue;
-            float lableWidth;
+            float labelWidth;
 
             LineType lineType;
             if (!_property.noteDisplay) 
@@ -183,9 +183,9 @@ namespace renvofen.micaps3
 
             else 
             {
-                if (oldLableColor != _property.noteColor)
+                if (oldLabelColor != _property.noteColor)
                 {
-                    oldLableColor = _property.noteColor;
+                    oldLabelColor = _property.noteColor;
                 }
                 for (int i = 1; i < _contourLine.m_LineL.Length; i++)
                 {
@@ -203,20 +203,20 @@ namespace renvofen.micaps3
                     _contourLine.m_LineL[i].PwPlatLine(10);
                     _contourLine.m_LineL[i].m_pathCaption = new System.Drawing.Drawing2D.GraphicsPath();
                     _contourLine.m_LineL[i].CountCaptionNo = -1;
-                    lableWidth = pDC.MeasureString(_contourLine.m_LineL[i].m_value.ToString(), ft).Width / 2;
+                    labelWidth = pDC.MeasureString(_contourLine.m_LineL[i].m_value.ToString(), ft).Width / 2;
                     if (_contourLine.m_LineL[i].DotCount > captionStep)
                     {
                         int j;
                         for (j = 0; j < _contourLine.m_LineL[i].DotCount - captionStep; j += captionStep)
                         {
-                            _contourLine.m_LineL[i].AddPath(j, j + captionStep, lableWidth, true);
+                            _contourLine.m_LineL[i].AddPath(j, j + captionStep, labelWidth, true);
                         }
                         _contourLine.m_LineL[i].AddPath(j,
-                            _contourLine.m_LineL[i].DotCount - 1, lableWidth, true);
+                            _contourLine.m_LineL[i].DotCount - 1, labelWidth, true);
                     }
                     else
                     {
-                        _contourLine.m_LineL[i].AddPath(0, _contourLine.m_LineL[i].DotCount - 1, lableWidth, true);
+                        _contourLine.m_LineL[i].AddPath(0, _contourLine.m_LineL[i].DotCount - 1, labelWidth, true);
                     }
                     for (int j = 0; j <= _contourLine.m_LineL[i].CountCaptionNo; j++)
                     {
@@ -288,11 +288,11 @@ namespace renvofen.micaps3
             System.Drawing.PointF startPoint = new System.Drawing.PointF();      //water mark font start point
             startPoint.X = pf.X - pDC.MeasureString(str, ft).Width / 2;
             startPoint.Y = pf.Y - pDC.MeasureString(str, ft).Height / 2;
-            float ditha = 0;
-            if (dpf.X - pf.X != 0) ditha = (float)System.Math.Atan((pf.Y - dpf.Y) / (dpf.X - pf.X));
-            ditha = ditha * 180f / 3.14159f * -1f;
-            if (ditha > 90) ditha = 180 - ditha;
-            else if (ditha < -90) ditha = 180 + ditha;
+            float theta = 0;
+            if (dpf.X - pf.X != 0) theta = (float)System.Math.Atan((pf.Y - dpf.Y) / (dpf.X - pf.X));
+            theta = theta * 180f / 3.14159f * -1f;
+            if (theta > 90) theta = 180 - theta;
+            else if (theta < -90) theta = 180 + theta;
 
             pDC.ShowNumber(str, startPoint.X, startPoint.Y, 1, 1, fsh.color);//写字
         }
@@ -499,7 +499,7 @@ namespace renvofen.micaps3
         }
         System.Drawing.Color[] m_color = new System.Drawing.Color[256];
         float[] m_valueClr = new float[256];
-        System.Drawing.Color oldLableColor = System.Drawing.Color.Empty;
+        System.Drawing.Color oldLabelColor = System.Drawing.Color.Empty;
 
         void UpdatePalette()
         {
@@ -651,9 +651,9 @@ namespace renvofen.micaps3
         }
         private void setColorBar()
         {
-            System.Drawing.Bitmap Bit = new System.Drawing.Bitmap(cB.Width, cB.Height);
+            System.Drawing.Bitmap colorBarBitmap = new System.Drawing.Bitmap(cB.Width, cB.Height);
 
-            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(Bit);
+            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(colorBarBitmap);
 
             g.DrawLine(System.Drawing.Pens.Black, 0, 0, cB.Width - 1, 0);
             using (System.Drawing.Font font = GlobalRes.language == "中文" ? new System.Drawing.Font("宋体", 9) : new System.Drawing.Font("Arial", 9))
@@ -671,13 +671,13 @@ namespace renvofen.micaps3
 
             int startLeft = 400;
             int startTop = 3;
-            int xxx;
+            int cellX;
 
             for (int i = 0; i < 255; i++)
             {
-                xxx = startLeft + i * unitWidth;
+                cellX = startLeft + i * unitWidth;
                 using (SolidBrush brush = new SolidBrush(m_color[i + 1]))
-                    g.FillRectangle(brush, xxx, startTop, unitWidth, drawingHeight);//色标，绘制位置要看数据值
+                    g.FillRectangle(brush, cellX, startTop, unitWidth, drawingHeight);//色标，绘制位置要看数据值
             }
 
             int countPerLine = drawingWidth - unitWidth;
@@ -703,8 +703,8 @@ namespace renvofen.micaps3
                     g.DrawString(m_valueClr[cl].ToString("f2"), font, System.Drawing.Brushes.Black, x, startTop2);
             }
             g.Dispose();
-            cB.colorBarBitmap = Bit;
-            Bit = null;
+            cB.colorBarBitmap = colorBarBitmap;
+            colorBarBitmap = null;
             cB.Visible = true;
             cB.Location = new System.Drawing.Point(0, (int)GlobalRes.currentHeight);
             cB.Invalidate();

@@ -596,18 +596,18 @@ namespace renvofen.micaps3
                 for (int i = 1; i < 256; i++)
                 {
                     s = sr.ReadLine();
-                    string[] gs = s.Split(separator);
+                    string[] parts = s.Split(separator);
                     //expand value            
-                    string[] ss = s.Split(separator);
+                    string[] fields = s.Split(separator);
                     int q = 0;
-                    for (int j = 0; j < gs.Length; j++)
-                        if (gs[j] != string.Empty)
+                    for (int j = 0; j < parts.Length; j++)
+                        if (parts[j] != string.Empty)
                         {
-                            ss[q] = gs[j];
+                            fields[q] = parts[j];
                             q++;
                         }
-                    pal[i] = Color.FromArgb(Convert.ToInt32(ss[3]),
-                        Convert.ToInt32(ss[2]), Convert.ToInt32(ss[1]));
+                    pal[i] = Color.FromArgb(Convert.ToInt32(fields[3]),
+                        Convert.ToInt32(fields[2]), Convert.ToInt32(fields[1]));
                 }
                 pal[0] = Color.FromArgb(0, Color.Black);
                 sr.Close();
@@ -642,7 +642,7 @@ namespace renvofen.micaps3
         //读取子配置文件 设置显示属性 范围 填值等等
         public void ReadSubConfig(int productID)
         {
-            string ProductID;
+            string productKey;
             string subConfigFile;
 
             IniFile MainFile = new IniFile(m_iniFileName);
@@ -650,13 +650,13 @@ namespace renvofen.micaps3
 
             if (GlobalRes.language == "中文")
             {
-                ProductID = "产品" + productID;
-                subConfigFile = m_pathModule + MainFile.ReadString("子配置文件", ProductID, "");
+                productKey = "产品" + productID;
+                subConfigFile = m_pathModule + MainFile.ReadString("子配置文件", productKey, "");
             }
             else
             {
-                ProductID = "product" + productID;
-                subConfigFile = m_pathModule + MainFile.ReadString("subConfigFile", ProductID, "");
+                productKey = "product" + productID;
+                subConfigFile = m_pathModule + MainFile.ReadString("subConfigFile", productKey, "");
             }
 
             if (!File.Exists(subConfigFile))               //INI目录是否存在

@@ -36,36 +36,36 @@ namespace renvofen.micaps3
             // The bar takes the width right of x = 400, at least 300, trimmed to a multiple of 255
             // cells. Example: the default 700-pixel control gives 300, StepWidth 1 and a 255-pixel
             // bar; a 1000-pixel control gives 600, StepWidth 2 and a 510-pixel bar.
-            int Width = this.Width - 400;
-            if (Width < 300) Width = 300;
-            int Height = 10;
-            int StepWidth = Width / 255;
-            Width = StepWidth * 255;
+            int BarWidth = this.Width - 400;
+            if (BarWidth < 300) BarWidth = 300;
+            int BarHeight = 10;
+            int StepWidth = BarWidth / 255;
+            BarWidth = StepWidth * 255;
             int StartX = 400;
             int StartY = 3;
             for (int i = 0; i < 255; i++)
             {
                 int x = StartX + i * StepWidth;
                 using (SolidBrush brush = new SolidBrush(m_color[i + 1]))
-                    e.Graphics.FillRectangle(brush, x, StartY, StepWidth, Height);
+                    e.Graphics.FillRectangle(brush, x, StartY, StepWidth, BarHeight);
             }
             // Ticks run up to the start of the last cell, about every 60 pixels. Example: with a
             // 255-pixel bar the width becomes 254, PartCount 4 and PartWidth 63.5. The labels then
             // read m_value[0], [63], [127], [190] and [254], so the last index stays within
             // m_value's 255 slots.
-            Width = Width - StepWidth;
+            BarWidth = BarWidth - StepWidth;
             int LineHeight = 2;
-            int PartCount = Width / 60;
-            float PartWidth = Width * 1.0f / PartCount;
+            int PartCount = BarWidth / 60;
+            float PartWidth = BarWidth * 1.0f / PartCount;
             int BeginX = StartX;
-            int BeginY = StartY + Height;
+            int BeginY = StartY + BarHeight;
             for (int i = 0; i < PartCount + 1; i++)
             {
                 int x = BeginX + (int)(i * PartWidth);
                 e.Graphics.DrawLine(Pens.Black, x, BeginY, x, BeginY + LineHeight);
             }
             int TextX = BeginX - 10;
-            int TextY = StartY + Height + LineHeight + 2;
+            int TextY = StartY + BarHeight + LineHeight + 2;
             for (int i = 0; i < PartCount + 1; i++)
             {
                 int x = TextX + (int)(i * PartWidth);
