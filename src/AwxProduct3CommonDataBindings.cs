@@ -18,12 +18,12 @@ namespace renvofen.micaps3
 
         bool ILayerDisplayBinding.CanCreateForFile(string filename)
         {
-            AWXToolbox.AWXProduct3 aWXProduct3 = new AWXToolbox.AWXProduct3();
+            AWXToolbox.AWXProduct3 awxProduct3 = new AWXToolbox.AWXProduct3();
 
-            bool isSuccess =  aWXProduct3.ReadHead(filename);
+            bool isSuccess =  awxProduct3.ReadHead(filename);
             if (isSuccess)
             {
-                isSuccess = aWXProduct3.m_head2.elementID != 21;
+                isSuccess = awxProduct3.m_head2.elementID != 21;
                 return isSuccess;
             }
             else
