@@ -656,8 +656,8 @@ namespace renvofen.micaps3
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(colorBarBitmap);
 
             g.DrawLine(System.Drawing.Pens.Black, 0, 0, cB.Width - 1, 0);
-            using (System.Drawing.Font font = GlobalRes.language == "中文" ? new System.Drawing.Font("宋体", 9) : new System.Drawing.Font("Arial", 9))
-                g.DrawString(Description(), font, System.Drawing.Brushes.Black, 0, 9);
+            System.Drawing.Font font = GlobalRes.language == "中文" ? new System.Drawing.Font("宋体", 9) : new System.Drawing.Font("Arial", 9);
+            g.DrawString(Description(), font, System.Drawing.Brushes.Black, 0, 9);
 
             if (_canvas.bitmap != null)
                 _canvas.bitmap.Palette.Entries.CopyTo(m_color, 0);
@@ -699,9 +699,9 @@ namespace renvofen.micaps3
             {
                 x = startLeft2 + (int)(i * currentGraduatedWidth);
                 int cl = (int)(i * currentGraduatedWidth / unitWidth);
-                using (System.Drawing.Font font = GlobalRes.language == "中文" ? new System.Drawing.Font("宋体", 9) : new System.Drawing.Font("Arial", 9))
-                    g.DrawString(m_valueClr[cl].ToString("f2"), font, System.Drawing.Brushes.Black, x, startTop2);
+                g.DrawString(m_valueClr[cl].ToString("f2"), font, System.Drawing.Brushes.Black, x, startTop2);
             }
+            font.Dispose();
             g.Dispose();
             cB.colorBarBitmap = colorBarBitmap;
             colorBarBitmap = null;

@@ -30,9 +30,9 @@ namespace renvofen.micaps3
 
         protected override void OnPaint(PaintEventArgs e)
         {
+            Font font = new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9);
             e.Graphics.DrawLine(Pens.Black, 0, 0, this.Width - 1, 0);
-            using (Font font = new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9))
-                e.Graphics.DrawString(m_text, font, Brushes.Black, 0, 9);
+            e.Graphics.DrawString(m_text, font, Brushes.Black, 0, 9);
             // The bar takes the width right of x = 400, at least 300, trimmed to a multiple of 255
             // cells. Example: the default 700-pixel control gives 300, StepWidth 1 and a 255-pixel
             // bar; a 1000-pixel control gives 600, StepWidth 2 and a 510-pixel bar.
@@ -70,9 +70,9 @@ namespace renvofen.micaps3
             {
                 int x = TextX + (int)(i * PartWidth);
                 int j = (int)(i * PartWidth / StepWidth);
-                using (Font font = new Font(GlobalRes.language == "中文" ? "宋体" : "Arial", 9))
-                    e.Graphics.DrawString(m_value[j].ToString("f2"), font, Brushes.Black, x, TextY);
+                e.Graphics.DrawString(m_value[j].ToString("f2"), font, Brushes.Black, x, TextY);
             }
+            font.Dispose();
 
             base.OnPaint(e);
         }
