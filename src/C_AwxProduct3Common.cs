@@ -201,6 +201,7 @@ namespace renvofen.micaps3
                 for (int i = 1; i < _contourLine.m_LineL.Length; i++)
                 {
                     _contourLine.m_LineL[i].PwPlatLine(10);
+                    _contourLine.m_LineL[i].m_pathCaption.Dispose();
                     _contourLine.m_LineL[i].m_pathCaption = new System.Drawing.Drawing2D.GraphicsPath();
                     _contourLine.m_LineL[i].CountCaptionNo = -1;
                     labelWidth = pDC.MeasureString(_contourLine.m_LineL[i].m_value.ToString(), ft).Width / 2;
